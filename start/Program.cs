@@ -53,7 +53,7 @@ public static class Program
     static void Run(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        float x, y = 0;
+        float x, y;
         if (Buttons.Contains(line))
         {
             // A button is handled within the frame, after new scripts have started.
