@@ -59,8 +59,8 @@ public static class Program
             // A button is handled within the frame, after new scripts have started.
             Engine.Frame(FrameLength, () =>
             {
-                MonoBehaviour script = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(s => s.GetType().GetMethod(line) != null);
-                script?.GetType().GetMethod(line).Invoke(script, null);
+                var button = Object.FindObjectsOfType<MonoBehaviour>().Select(s => (script: s, method: s.GetType().GetMethod(line))).FirstOrDefault(b => b.method != null);
+                button.method?.Invoke(button.script, null);
             });
         }
         else if (line == "F")

@@ -429,10 +429,10 @@ public static class Physics
         foreach (CapsuleCollider sphere in Object.FindObjectsOfType<CapsuleCollider>())
         {
             Vector3 toCenter = sphere.transform.position - origin;
-            float along = Vector3.Dot(toCenter, direction) / length;
-            float inside = sphere.radius * sphere.radius - (Vector3.Dot(toCenter, toCenter) - along * along);
+            float along = Vector3.Dot(toCenter, direction) / length, centerSquared = Vector3.Dot(toCenter, toCenter);
+            float inside = sphere.radius * sphere.radius - (centerSquared - along * along);
             float enter = along - (float)Math.Sqrt(Math.Max(inside, 0));
-            if (toCenter.magnitude > sphere.radius && inside >= 0 && enter > 0 && enter < nearest)
+            if (centerSquared > sphere.radius * sphere.radius && inside >= 0 && enter > 0 && enter < nearest)
             {
                 nearest = enter;
                 hit.collider = sphere;
