@@ -31,7 +31,7 @@ public class SoundSettings : MonoBehaviour {
         if (!initialized) {
             
                 //Background sound 
-                BGSoundObj = Instantiate(BGSoundPrefab , Vector3.zero , Quaternion.identity) as GameObject;
+                BGSoundObj = Instantiate(BGSoundPrefab , Vector3.zero , Quaternion.identity);
                 // Each prefab must carry an AudioSource, otherwise the static field is null and
                 // later playback fails.
                 BGSound = BGSoundObj.GetComponent<AudioSource>();
@@ -39,19 +39,19 @@ public class SoundSettings : MonoBehaviour {
                 // across scene loads.
                 DontDestroyOnLoad(BGSound);
                 //Beep sound 
-                BeepSoundObj = Instantiate(BeepSoundPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                BeepSoundObj = Instantiate(BeepSoundPrefab, Vector3.zero, Quaternion.identity);
                 BeepSound = BeepSoundObj.GetComponent<AudioSource>();
                 DontDestroyOnLoad(BeepSound);
                 //Fire sound 
-                FireSoundObj = Instantiate(FireSoundPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                FireSoundObj = Instantiate(FireSoundPrefab, Vector3.zero, Quaternion.identity);
                 FireSound = FireSoundObj.GetComponent<AudioSource>();
                 DontDestroyOnLoad(FireSound);
                 //Empty sound 
-                EmptySoundObj = Instantiate(EmptySoundPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                EmptySoundObj = Instantiate(EmptySoundPrefab, Vector3.zero, Quaternion.identity);
                 EmptySound = EmptySoundObj.GetComponent<AudioSource>();
                 DontDestroyOnLoad(EmptySound);
                 //Reload sound 
-                ReloadSoundObj = Instantiate(ReloadSoundPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                ReloadSoundObj = Instantiate(ReloadSoundPrefab, Vector3.zero, Quaternion.identity);
                 ReloadSound = ReloadSoundObj.GetComponent<AudioSource>();
                 DontDestroyOnLoad(ReloadSound);
                 // Set only after all five sounds exist, so an exception partway leaves it false.
