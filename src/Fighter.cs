@@ -47,8 +47,9 @@ public class Fighter : MonoBehaviour
                 // limits it to one game over.
                 EventManager.PerformActionEvents(1);
             }
-            // The chance flag allows one pause and offer per drop below 30. AddSumLife re-arms it.
-            if (healthPower < 30 && chance)
+            // The chance flag allows one pause and offer per drop below 30, while health is above
+            // zero. AddSumLife re-arms it.
+            else if (healthPower < 30 && chance)
             {
                 chance = false;
                 Time.timeScale = 0;

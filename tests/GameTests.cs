@@ -178,6 +178,7 @@ public class GameTests
         Wait(1);
         Assert.Equal(0, Time.timeScale);
         Assert.True(game.GameOverPanel.activeInHierarchy);
+        Assert.False(game.RewardPanel.activeInHierarchy);
         Assert.Equal("20", game.FinalPoints.text);
         Assert.Equal("20", game.FinalBest.text);
         Assert.Equal(20, PlayerPrefs.GetInt("Best_Easy", 0));
